@@ -1,0 +1,72 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using JTool.Internal;
+
+namespace JToolTest
+{
+    public partial class IconFactoryTest : Window
+    {
+        private readonly IconFactory _icon = new IconFactory
+        {
+            Size = 50D
+        };
+
+        public IconFactoryTest()
+        {
+            InitializeComponent();
+            showPath();
+        }
+
+        private void showPath()
+        {
+            unknown.Children.Clear();
+            unknown.Children.Add(_icon.GetIcon(IconFactoryType.Unknown));
+
+            hdd.Children.Clear();
+            hdd.Children.Add(_icon.GetIcon(IconFactoryType.Hdd));
+
+            floopy.Children.Clear();
+            floopy.Children.Add(_icon.GetIcon(IconFactoryType.Floopy));
+
+            disc.Children.Clear();
+            disc.Children.Add(_icon.GetIcon(IconFactoryType.Disc));
+
+            ram.Children.Clear();
+            ram.Children.Add(_icon.GetIcon(IconFactoryType.Ram));
+
+            nas.Children.Clear();
+            nas.Children.Add(_icon.GetIcon(IconFactoryType.Nas));
+
+            noroot.Children.Clear();
+            noroot.Children.Add(_icon.GetIcon(IconFactoryType.NoRoot));
+
+            open.Children.Clear();
+            open.Children.Add(_icon.GetIcon(IconFactoryType.OpenData));
+
+            close.Children.Clear();
+            close.Children.Add(_icon.GetIcon(IconFactoryType.CloseData));
+        }
+
+        private void Random_Click(object sender, RoutedEventArgs e)
+        {
+            var r = new Random();
+
+            _icon.StrokeColor = ColorExtension.FromArgb(r.Next());
+            _icon.FillColor = ColorExtension.FromArgb(r.Next());
+
+            showPath();
+        }
+
+        private void Icon_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+            display.Children.Clear();
+
+            var ele = (sender as UIElement).Clone();
+            ele.RenderTransformOrigin = default;
+
+            display.Children.Add(ele);
+        }
+    }
+}
