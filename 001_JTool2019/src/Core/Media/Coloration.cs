@@ -207,8 +207,8 @@ namespace JTool.Media
 
         private void ChangePrimaryColor()
         {
-            byte g = Grayscale(_primaryColor, AlphaCalculation.UseSource).R;
-            (double h, double s, double l, double v) = ToHsl(_primaryColor);
+            byte g = ColorExtension.Grayscale(_primaryColor, AlphaCalculation.UseSource).R;
+            (double h, double s, double l, double v) = ColorExtension.ToHsl(_primaryColor);
 
             PrimaryGlossyColor = g > BG_GRAY ? DarkGlossyColor : BrightGlossyColor;
             PrimaryBackgroundColor = FromHsl(h, s, l, v >= BG_GATE ? 1d : BG_GATE);
@@ -219,8 +219,8 @@ namespace JTool.Media
         }
         private void ChangeSecondaryColor()
         {
-            byte g = Grayscale(_secondaryColor, AlphaCalculation.UseSource).R;
-            (double h, double s, double l, double v) = ToHsl(_secondaryColor);
+            byte g = ColorExtension.Grayscale(_secondaryColor, AlphaCalculation.UseSource).R;
+            (double h, double s, double l, double v) = ColorExtension.ToHsl(_secondaryColor);
 
             SecondaryGlossyColor = g > BG_GRAY ? DarkGlossyColor : BrightGlossyColor;
             SecondaryBackgroundColor = FromHsl(h, s, l, v >= BG_GATE ? 1d : BG_GATE);
@@ -232,9 +232,9 @@ namespace JTool.Media
 
         private void ChangeMixedColor()
         {
-            MixedColor = Average(_primaryColor, _secondaryColor, AlphaCalculation.Calculated);
-            byte g = Grayscale(MixedColor, AlphaCalculation.UseSource).R;
-            (double h, double s, double l, double v) = ToHsl(MixedColor);
+            MixedColor = ColorExtension.Average(_primaryColor, _secondaryColor, AlphaCalculation.Calculated);
+            byte g = ColorExtension.Grayscale(MixedColor, AlphaCalculation.UseSource).R;
+            (double h, double s, double l, double v) = ColorExtension.ToHsl(MixedColor);
 
             MixedGlossyColor = g > BG_GRAY ? DarkGlossyColor : BrightGlossyColor;
             MixedBackgroundColor = FromHsl(h, s, l, v >= BG_GATE ? 1d : BG_GATE);

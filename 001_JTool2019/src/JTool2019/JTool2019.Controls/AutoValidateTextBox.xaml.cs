@@ -21,6 +21,7 @@ namespace System.Windows.Controls
                 { AutoValidateType.Single,  (Single .MinValue, Single .MaxValue) },
                 { AutoValidateType.Double,  (Double .MinValue, Double .MaxValue) },
                 { AutoValidateType.Decimal, ((double)Decimal.MinValue, (double)Decimal.MaxValue) },
+                { AutoValidateType.H,       (0, 360) },
             };
 
         public AutoValidateTextBox()

@@ -303,7 +303,7 @@ namespace System.Windows.Controls
                 {
                     Margin = padding
                 };
-                panel.Children.Add(ICON.GetIcon(level < _level ? IconFactoryType.Up : IconFactoryType.Dir));
+                panel.Children.Add(ICON.GetIcon(level < _level ? IconFactoryType.FolderOpen : IconFactoryType.FolderClose));
                 panel.Children.Add(new TextBlock
                 {
                     Padding=PADDING,

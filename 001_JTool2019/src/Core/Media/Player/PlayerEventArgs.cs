@@ -48,3 +48,16 @@ namespace JTool.Media
         }
     }
 }
+
+namespace JTool.Media
+{
+    /// <summary>
+    /// 处理 Player 的 Error 事件的方法。
+    /// </summary>
+    public delegate void PlayerErrorHandler(object sender, ErrorEventArgs e);
+
+    /// <summary>
+    /// 处理 Player 的 StateChanged 事件的方法。
+    /// </summary>
+    public delegate void PlayerStateChangedHandler(object sender, StateChangedEventArgs e);
+}

@@ -1,3 +1,5 @@
+using System;
+using System.Runtime.InteropServices;
 using System.Windows;
 
 namespace JTool.Internal
@@ -13,5 +15,48 @@ namespace JTool.Internal
         {
             return new Rect(Left, Top, Right - Left, Bottom - Top);
         }
+    }
+
+    internal struct Win32Point
+    {
+        public int X;
+        public int Y;
+
+        public Win32Point(Point p)
+        {
+            X = (int)p.X;
+            Y = (int)p.Y;
+        }
+    }
+
+    internal struct MonitorInfo
+    {
+        public int Size;
+        public Win32Rect Bound;
+        public Win32Rect WorkArea;
+        public uint Flags;
+    }
+
+    internal static class SafeNativeMethods
+    {
+        internal delegate bool MonitorEnumProc(IntPtr hMonitor, IntPtr hdc, ref Win32Rect rect, int data);
+
+        [DllImport("user32.dll")]
+        internal static extern IntPtr MonitorFromPoint(Win32Point pt, DefaultScreen flags);
+
+        [DllImport("user32.dll")]
+        internal static extern IntPtr MonitorFromWindow(IntPtr hwnd, DefaultScreen flags);
+
+        [DllImport("user32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        internal static extern bool GetCursorPos(out Win32Point point);
+
+        [DllImport("user32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        internal static extern bool EnumDisplayMonitors(IntPtr hdc, IntPtr clip, MonitorEnumProc callback, int data);
+
+        [DllImport("user32.dll")]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        internal static extern bool GetMonitorInfo(IntPtr hMonitor, ref MonitorInfo info);
     }
 }

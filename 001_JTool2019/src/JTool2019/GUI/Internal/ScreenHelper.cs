@@ -50,8 +50,8 @@ namespace JTool.Helpers
         public static Rect? GetScreen(Point point, Boolean nearest = false)
         {
             var handle = Internal.SafeNativeMethods.MonitorFromPoint(new Internal.Win32Point(point), nearest ?
-                Internal.DefaultScreen.MONITOR_DEFAULTTONEAREST :
-                Internal.DefaultScreen.MONITOR_DEFAULTTONULL);
+                Internal.DefaultScreen.Nearest :
+                Internal.DefaultScreen.Null);
 
             if (handle == IntPtr.Zero)
                 return null;
@@ -69,8 +69,8 @@ namespace JTool.Helpers
                 return null;
 
             var handle = Internal.SafeNativeMethods.MonitorFromWindow(hwnd, nearest ?
-                Internal.DefaultScreen.MONITOR_DEFAULTTONEAREST :
-                Internal.DefaultScreen.MONITOR_DEFAULTTONULL);
+                Internal.DefaultScreen.Nearest :
+                Internal.DefaultScreen.Null);
 
             if (handle == IntPtr.Zero)
                 return null;
@@ -84,8 +84,8 @@ namespace JTool.Helpers
                 return null;
 
             var handle = Internal.SafeNativeMethods.MonitorFromPoint(cur, nearest ? 
-                Internal.DefaultScreen.MONITOR_DEFAULTTONEAREST : 
-                Internal.DefaultScreen.MONITOR_DEFAULTTONULL);
+                Internal.DefaultScreen.Nearest : 
+                Internal.DefaultScreen.Null);
 
             if (handle == IntPtr.Zero)
                 return null;

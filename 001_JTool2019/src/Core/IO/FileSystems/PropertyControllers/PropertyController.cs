@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
-using JTool.Extensions;
 using JTool.FileSystems.Formatters;
-using JTool.FileSystems.IO.Extensions;
 using JTool.Security;
 
 namespace JTool.FileSystems.PropertyControllers

@@ -1,0 +1,15 @@
+namespace JTool.Internal
+{
+    internal enum IconFactoryType
+    {
+        UnknownDrive,
+        HardDisk,
+        RemovableDisk,
+        DiscDrive,
+        RAMDisk,
+        NetworkStorage,
+        NoRootDrive,
+        FolderOpen,
+        FolderClose
+    }
+}
