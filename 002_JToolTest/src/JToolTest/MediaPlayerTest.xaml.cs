@@ -14,12 +14,13 @@ namespace JToolTest
     {
         Player _player;
         DispatcherTimer _timer;
+        bool _ticking;
 
         public MediaPlayerTest()
         {
             InitializeComponent();
             _timer = new DispatcherTimer(DispatcherPriority.Normal) { Interval = TimeSpan.FromMilliseconds(100) };
-            _timer.Tick += (t, e) => { if (_player is not null) playback.Value = _player.Position; };
+            _timer.Tick += (t, e) => { _ticking = true; if (_player is not null) playback.Value = _player.Position; _ticking = false; };
         }
 
         private void Wmp_Click(object sender, RoutedEventArgs e)
@@ -80,6 +81,7 @@ namespace JToolTest
 
         private void Playback_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
+            if (!_ticking && _player is not null) _player.Position = (int)playback.Value;
         }
     }
 }

@@ -119,8 +119,13 @@ namespace System.Windows.Controls
             if (path != _last)
             {
                 _last = path;
+                PathChanged?.Invoke(this, EventArgs.Empty);
             }
         }
+
+        //当前路径修改后发生
+        [Description("Occurs when the current directory has changed.")]
+        public event EventHandler PathChanged;
 
         public static readonly DependencyProperty PathProperty = DependencyProperty.Register("Path", typeof(string), typeof(DirListBox), new PropertyMetadata(Environment.CurrentDirectory, OnPathChanged));
         [Description("Get or set the current directory.")]

@@ -112,25 +112,25 @@ namespace JToolTest
             (dark1Flag.Content, dark1Value.Content) = _color.PrimaryColor.GetDarkestTricolor();
             (dark2Flag.Content, dark2Value.Content) = _color.SecondaryColor.GetDarkestTricolor();
 
-            (invert1.Background as SolidColorBrush).Color = _color.PrimaryColor.Invert(AlphaCalculation.Primary);
-            (invert2.Background as SolidColorBrush).Color = _color.SecondaryColor.Invert(AlphaCalculation.Primary);
+            (invert1.Background as SolidColorBrush).Color = _color.PrimaryColor.Invert(AlphaCalculation.UseSource);
+            (invert2.Background as SolidColorBrush).Color = _color.SecondaryColor.Invert(AlphaCalculation.UseSource);
 
-            (complementary1.Background as SolidColorBrush).Color = _color.PrimaryColor.Complementary(AlphaCalculation.Primary);
-            (complementary2.Background as SolidColorBrush).Color = _color.SecondaryColor.Complementary(AlphaCalculation.Primary);
+            (complementary1.Background as SolidColorBrush).Color = _color.PrimaryColor.Complementary(AlphaCalculation.UseSource);
+            (complementary2.Background as SolidColorBrush).Color = _color.SecondaryColor.Complementary(AlphaCalculation.UseSource);
 
-            (desaturate1.Background as SolidColorBrush).Color = _color.PrimaryColor.Desaturate(AlphaCalculation.Primary);
-            (desaturate2.Background as SolidColorBrush).Color = _color.SecondaryColor.Desaturate(AlphaCalculation.Primary);
+            (desaturate1.Background as SolidColorBrush).Color = _color.PrimaryColor.Desaturate(AlphaCalculation.UseSource);
+            (desaturate2.Background as SolidColorBrush).Color = _color.SecondaryColor.Desaturate(AlphaCalculation.UseSource);
 
-            (grayscale1.Background as SolidColorBrush).Color = _color.PrimaryColor.Grayscale(AlphaCalculation.Primary);
-            (grayscale2.Background as SolidColorBrush).Color = _color.SecondaryColor.Grayscale(AlphaCalculation.Primary);
+            (grayscale1.Background as SolidColorBrush).Color = _color.PrimaryColor.Grayscale(AlphaCalculation.UseSource);
+            (grayscale2.Background as SolidColorBrush).Color = _color.SecondaryColor.Grayscale(AlphaCalculation.UseSource);
 
-            (add.Background as SolidColorBrush).Color = _color.PrimaryColor.Add(_color.SecondaryColor, out var addOf, AlphaCalculation.PrimarySecondary);
+            (add.Background as SolidColorBrush).Color = _color.PrimaryColor.Add(_color.SecondaryColor, out var addOf, AlphaCalculation.Calculated);
             addOverflow.Content = addOf;
 
-            (sub.Background as SolidColorBrush).Color = _color.PrimaryColor.Subtract(_color.SecondaryColor, out var subUf, AlphaCalculation.PrimarySecondary);
+            (sub.Background as SolidColorBrush).Color = _color.PrimaryColor.Subtract(_color.SecondaryColor, out var subUf, AlphaCalculation.Calculated);
             subUnderflow.Content = subUf;
 
-            (multipy.Background as SolidColorBrush).Color = _color.PrimaryColor.Multiply(_color.SecondaryColor, AlphaCalculation.PrimarySecondary);
+            (multipy.Background as SolidColorBrush).Color = _color.PrimaryColor.Multiply(_color.SecondaryColor, AlphaCalculation.Calculated);
 
             CalculateColorX();
             CalculateColorY();
@@ -167,7 +167,7 @@ namespace JToolTest
 
         private void CalculateColorX()
         {
-            (addX.Background as SolidColorBrush).Color = _color.PrimaryColor.Add((byte)x.Value, out var addXOf, AlphaCalculation.Primary);
+            (addX.Background as SolidColorBrush).Color = _color.PrimaryColor.Add((byte)x.Value, out var addXOf, AlphaCalculation.UseSource);
             addXOverflow.Content = addXOf;
 
             if (subX is null)
@@ -175,19 +175,19 @@ namespace JToolTest
                 return;
             }
 
-            (subX.Background as SolidColorBrush).Color = _color.PrimaryColor.Subtract((byte)x.Value, out var subXUf, AlphaCalculation.Primary);
+            (subX.Background as SolidColorBrush).Color = _color.PrimaryColor.Subtract((byte)x.Value, out var subXUf, AlphaCalculation.UseSource);
             subXUnderflow.Content = subXUf;
         }
 
         private void CalculateColorY()
         {
-            (multipyY.Background as SolidColorBrush).Color = _color.PrimaryColor.Multiply(y.Value, out var multipyYOf, AlphaCalculation.Primary);
+            (multipyY.Background as SolidColorBrush).Color = _color.PrimaryColor.Multiply(y.Value, out var multipyYOf, AlphaCalculation.UseSource);
             multipyYOverflow.Content = multipyYOf;
         }
 
         private void CalculateColorR()
         {
-            (mix.Background as SolidColorBrush).Color = _color.PrimaryColor.Mix(_color.SecondaryColor, r.Value, AlphaCalculation.Mid);
+            (mix.Background as SolidColorBrush).Color = _color.PrimaryColor.Mix(_color.SecondaryColor, r.Value, AlphaCalculation.Averaged);
         }
 
         private void CalculateDifference()

@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 using JTool.Internal;
 
 namespace JToolTest
@@ -10,7 +11,7 @@ namespace JToolTest
     {
         private readonly IconFactory _icon = new IconFactory
         {
-            Size = 50D
+            Size = 50
         };
 
         public IconFactoryTest()
@@ -22,31 +23,31 @@ namespace JToolTest
         private void showPath()
         {
             unknown.Children.Clear();
-            unknown.Children.Add(_icon.GetIcon(IconFactoryType.Unknown));
+            unknown.Children.Add(_icon.GetIcon(IconFactoryType.UnknownDrive));
 
             hdd.Children.Clear();
-            hdd.Children.Add(_icon.GetIcon(IconFactoryType.Hdd));
+            hdd.Children.Add(_icon.GetIcon(IconFactoryType.HardDisk));
 
             floopy.Children.Clear();
-            floopy.Children.Add(_icon.GetIcon(IconFactoryType.Floopy));
+            floopy.Children.Add(_icon.GetIcon(IconFactoryType.RemovableDisk));
 
             disc.Children.Clear();
-            disc.Children.Add(_icon.GetIcon(IconFactoryType.Disc));
+            disc.Children.Add(_icon.GetIcon(IconFactoryType.DiscDrive));
 
             ram.Children.Clear();
-            ram.Children.Add(_icon.GetIcon(IconFactoryType.Ram));
+            ram.Children.Add(_icon.GetIcon(IconFactoryType.RAMDisk));
 
             nas.Children.Clear();
-            nas.Children.Add(_icon.GetIcon(IconFactoryType.Nas));
+            nas.Children.Add(_icon.GetIcon(IconFactoryType.NetworkStorage));
 
             noroot.Children.Clear();
-            noroot.Children.Add(_icon.GetIcon(IconFactoryType.NoRoot));
+            noroot.Children.Add(_icon.GetIcon(IconFactoryType.NoRootDrive));
 
             open.Children.Clear();
-            open.Children.Add(_icon.GetIcon(IconFactoryType.OpenData));
+            open.Children.Add(_icon.GetIcon(IconFactoryType.FolderOpen));
 
             close.Children.Clear();
-            close.Children.Add(_icon.GetIcon(IconFactoryType.CloseData));
+            close.Children.Add(_icon.GetIcon(IconFactoryType.FolderClose));
         }
 
         private void Random_Click(object sender, RoutedEventArgs e)
