@@ -9,7 +9,7 @@ namespace JTool2019.Tests
     public class DynamicLyricTests : IDisposable
     {
         private const string LRC =
-            "[al:Album]\n[ar:Artist]\n[ti:Title]\n[by:Creator]\n[offset:+500]\n[length:03:20.00]\n" +
+            "[al:Album]\n[of:x]\n[ar:Artist]\n[ti:Title]\n[by:Creator]\n[offset:+500]\n[length:03:20.00]\n" +
             "[00:10.00]first\n[00:20.00][00:40.00]chorus\n[00:30.500]third\n";
 
         private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

@@ -57,6 +57,7 @@ namespace System.Windows.Controls
         {
             this.InitializeComponent();
             InitializeBinding();
+            ChangeFactorByColor();
         }
 
         //初始化绑定
