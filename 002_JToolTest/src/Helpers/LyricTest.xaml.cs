@@ -40,13 +40,13 @@ namespace JToolTest
 
 		private void earlier_Click(object sender, RoutedEventArgs e) {
 			if (this.view.SelectedIndex < 0) return;
-			this._lyric.AdjustTime(this._lyric.Lyrics.Skip(this.view.SelectedIndex).Take(1).First().Timestamp, -100);
+			this._lyric.AdjustTime(this._lyric.Lyrics.Skip(this.view.SelectedIndex).Take(1).First().Timestamp - this._lyric.Offset / 10, -100);
 			this.view.ItemsSource = this._lyric.Lyrics;
 		}
 
 		private void later_Click(object sender, RoutedEventArgs e) {
 			if (this.view.SelectedIndex < 0) return;
-			this._lyric.AdjustTime(this._lyric.Lyrics.Skip(this.view.SelectedIndex).Take(1).First().Timestamp, 100);
+			this._lyric.AdjustTime(this._lyric.Lyrics.Skip(this.view.SelectedIndex).Take(1).First().Timestamp - this._lyric.Offset / 10, 100);
 			this.view.InvalidateVisual();
 			this.view.ItemsSource = this._lyric.Lyrics;
 		}
