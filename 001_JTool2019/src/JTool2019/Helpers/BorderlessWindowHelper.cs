@@ -53,32 +53,21 @@ namespace JTool.Helpers
             _window = window ?? throw new ArgumentNullException(nameof(window));
         }
 
-        public FrameworkElement Title { get => Get(Part.Title); set => Set(Part.Title, value); }
-        public FrameworkElement Minimize { get => Get(Part.Minimize); set => Set(Part.Minimize, value); }
-        public FrameworkElement Maximize { get => Get(Part.Maximize); set => Set(Part.Maximize, value); }
-        public FrameworkElement Close { get => Get(Part.Close); set => Set(Part.Close, value); }
-        public FrameworkElement TopBorder { get => Get(Part.TopBorder); set => Set(Part.TopBorder, value); }
-        public FrameworkElement BottomBorder { get => Get(Part.BottomBorder); set => Set(Part.BottomBorder, value); }
-        public FrameworkElement LeftBorder { get => Get(Part.LeftBorder); set => Set(Part.LeftBorder, value); }
-        public FrameworkElement RightBorder { get => Get(Part.RightBorder); set => Set(Part.RightBorder, value); }
-        public FrameworkElement TopLeftCorner { get => Get(Part.TopLeftCorner); set => Set(Part.TopLeftCorner, value); }
-        public FrameworkElement BottomLeftCorner { get => Get(Part.BottomLeftCorner); set => Set(Part.BottomLeftCorner, value); }
-        public FrameworkElement TopRightCorner { get => Get(Part.TopRightCorner); set => Set(Part.TopRightCorner, value); }
-        public FrameworkElement BottomRightCorner { get => Get(Part.BottomRightCorner); set => Set(Part.BottomRightCorner, value); }
-
-        private FrameworkElement Get(Part part) => _parts.TryGetValue(part, out var element) ? element : null;
+        public FrameworkElement Title { set => Set(Part.Title, value); }
+        public FrameworkElement Minimize { set => Set(Part.Minimize, value); }
+        public FrameworkElement Maximize { set => Set(Part.Maximize, value); }
+        public FrameworkElement Close { set => Set(Part.Close, value); }
+        public FrameworkElement TopBorder { set => Set(Part.TopBorder, value); }
+        public FrameworkElement BottomBorder { set => Set(Part.BottomBorder, value); }
+        public FrameworkElement LeftBorder { set => Set(Part.LeftBorder, value); }
+        public FrameworkElement RightBorder { set => Set(Part.RightBorder, value); }
+        public FrameworkElement TopLeftCorner { set => Set(Part.TopLeftCorner, value); }
+        public FrameworkElement BottomLeftCorner { set => Set(Part.BottomLeftCorner, value); }
+        public FrameworkElement TopRightCorner { set => Set(Part.TopRightCorner, value); }
+        public FrameworkElement BottomRightCorner { set => Set(Part.BottomRightCorner, value); }
 
         private void Set(Part part, FrameworkElement element)
         {
-            var old = Get(part);
-            if (old != null)
-            {
-                old.RemoveHandler(UIElement.PreviewMouseLeftButtonDownEvent, (MouseButtonEventHandler)Part_MouseLeftButtonDown);
-                old.ClearValue(FrameworkElement.CursorProperty);
-                _parts.Remove(part);
-            }
-            if (element == null) return;
-
             _parts[part] = element;
             element.AddHandler(UIElement.PreviewMouseLeftButtonDownEvent, (MouseButtonEventHandler)Part_MouseLeftButtonDown);
             if (CURSORS.TryGetValue(part, out var cursor)) element.Cursor = cursor;
