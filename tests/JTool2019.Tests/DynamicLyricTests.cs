@@ -9,7 +9,7 @@ namespace JTool2019.Tests
     public class DynamicLyricTests : IDisposable
     {
         private const string LRC =
-            "[al:Album]\n[of:x]\n[ar:Artist]\n[ti:Title]\n[by:Creator]\n[offset:+500]\n[length:03:20.00]\n" +
+            "[al:Album]\n[of:x]\n[ar:Artist]\n[ti:Title: Part 2]\n[by:Creator]\n[offset:+500]\n[length:03:20.00]\n" +
             "[00:10.00]first\n[00:20.00][00:40.00]chorus\n[00:30.500]third\n";
 
         private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
@@ -39,7 +39,7 @@ namespace JTool2019.Tests
         {
             var lyric = Load(LRC);
 
-            Assert.Equal(("Album", "Artist", "Title", "Creator"), (lyric.Album, lyric.Artist, lyric.Title, lyric.Creator));
+            Assert.Equal(("Album", "Artist", "Title: Part 2", "Creator"), (lyric.Album, lyric.Artist, lyric.Title, lyric.Creator));
             Assert.Equal(500, lyric.Offset);
             Assert.Equal(20000, lyric.Length);
             Assert.Equal("1000=first,2000=chorus,3050=third,4000=chorus", Dump(lyric));

@@ -12,7 +12,7 @@ namespace JTool2019.Tests
         {
             @"C:\Music\first song.mp3",
             @"D:\Rock & Roll\second.wav",
-            "http://localhost/stream/third.mid"
+            "http://localhost/stream/third.mid?id=3"
         };
 
         private readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

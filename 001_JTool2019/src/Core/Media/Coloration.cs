@@ -58,8 +58,11 @@ namespace JTool.Media
         /// <param name="secondary">辅助色调，采用蓝色天空合适的的颜色为宜</param>
         public Coloration(Color primary, Color secondary)
         {
-            PrimaryColor = primary;
-            SecondaryColor = secondary;
+            _primaryColor = primary;
+            _secondaryColor = secondary;
+            ChangePrimaryColor();
+            ChangeSecondaryColor();
+            ChangeMixedColor();
         }
 
         #region Primary Tone Color

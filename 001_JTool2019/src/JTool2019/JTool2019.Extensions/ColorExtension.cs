@@ -181,7 +181,7 @@ namespace System.Windows.Media
             else
             {
                 // color wheel
-                h /= 60;
+                h = h % 360 / 60;
                 int i = (int)h;
                 double f = h - i;
 
@@ -327,7 +327,7 @@ namespace System.Windows.Media
                 double sv = (v - m) / v;
 
                 // color wheel
-                h /= 60;
+                h = h % 360 / 60;
                 int i = (int)h;
                 double f = h - i;
 
@@ -567,7 +567,7 @@ namespace System.Windows.Media
 
             if (hex)
             {
-                return format.Replace("R", c.R.ToString("X")).Replace("G", c.G.ToString("X")).Replace("B", c.B.ToString("X")).Replace("A", c.A.ToString("X"));
+                return System.Text.RegularExpressions.Regex.Replace(format, "[RGBA]", m => (m.Value == "R" ? c.R : m.Value == "G" ? c.G : m.Value == "B" ? c.B : c.A).ToString("X"));
             }
             else
             {

@@ -42,7 +42,7 @@ namespace System.Windows.Controls
 
         private void SetText(string text)
         {
-            text = new XText(text).ToString(); //Filter XML excape string.
+            text = new XText(text ?? string.Empty).ToString(); //Filter XML excape string.
 
             display.Inlines.Clear();
             if (IsOutlined)

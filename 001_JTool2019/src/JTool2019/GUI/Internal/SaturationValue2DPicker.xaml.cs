@@ -130,6 +130,7 @@ namespace JTool.Internal
             _source = ColorChangingSource.MouseEvent;
             _mark = e.GetPosition(this);
             _flag = true;
+            CaptureMouse();
 
             ChangeColorByMark();
         }
@@ -150,6 +151,7 @@ namespace JTool.Internal
             base.OnMouseLeftButtonUp(e);
 
             _flag = false;
+            ReleaseMouseCapture();
 
             if (_source == ColorChangingSource.MouseEvent)
             {

@@ -147,10 +147,12 @@ namespace JTool.Helpers
                 return ret;
             }
 
+            // r is in pixels, a window's Left and Top are in device-independent units.
+            var dpi = VisualTreeHelper.GetDpi(new DrawingVisual());
             var dummy = new Window
             {
-                Left = r.Left + (r.Width / 2),
-                Top = r.Top + (r.Height / 2),
+                Left = (r.Left + (r.Width / 2)) / dpi.DpiScaleX,
+                Top = (r.Top + (r.Height / 2)) / dpi.DpiScaleY,
                 Background = new SolidColorBrush(Colors.Transparent),
                 ResizeMode = ResizeMode.NoResize,
                 WindowStartupLocation = WindowStartupLocation.Manual,

@@ -510,7 +510,7 @@ namespace JTool.Media.Lyrics
             if (string.IsNullOrWhiteSpace(text) || text.Length < 2)
                 return false;
 
-            var parts = text.Split(':');
+            var parts = text.Split(new[] { ':' }, 2);
 
             if (parts.Length < 2) return false;
 

@@ -60,7 +60,7 @@ namespace JTool.Media.Playlists.Formatters
                     if (line.Length == 0) continue;
                     if (!line.StartsWith("File", StringComparison.CurrentCultureIgnoreCase)) continue;
             
-                    var split = line.Split('=');
+                    var split = line.Split(new[] { '=' }, 2);
 
                     if (split.Length == 2)
                         list.Add(split[1]);

@@ -78,11 +78,11 @@ namespace System.Windows.Controls.RubyAnnotations.Converters
 
             if (IsSharingEndToken)
             {
-                REGEX = new Regex($"{TextStartToken}(.+?){RubyStartToken}(.+?){RubyEndToken}", RegexOptions.Compiled);
+                REGEX = new Regex($"{Regex.Escape(TextStartToken)}(.+?){Regex.Escape(RubyStartToken)}(.+?){Regex.Escape(RubyEndToken)}", RegexOptions.Compiled);
             }
             else
             {
-                REGEX = new Regex($"{TextStartToken}(.+?){RubyStartToken}(.+?){RubyEndToken}{TextEndToken}", RegexOptions.Compiled);
+                REGEX = new Regex($"{Regex.Escape(TextStartToken)}(.+?){Regex.Escape(RubyStartToken)}(.+?){Regex.Escape(RubyEndToken)}{Regex.Escape(TextEndToken)}", RegexOptions.Compiled);
             }
         }
 
