@@ -211,25 +211,25 @@ namespace JTool.Media
         private void ChangePrimaryColor()
         {
             byte g = ColorExtension.Grayscale(_primaryColor, AlphaCalculation.UseSource).R;
-            (double h, double s, double l, double v) = ColorExtension.ToHsl(_primaryColor);
+            (double a, double h, double s, double l) = ColorExtension.ToHsl(_primaryColor);
 
             PrimaryGlossyColor = g > BG_GRAY ? DarkGlossyColor : BrightGlossyColor;
-            PrimaryBackgroundColor = FromHsl(h, s, l, v >= BG_GATE ? 1d : BG_GATE);
-            PrimaryBrightColor = FromHsl(h, s, l, BRIGHT);
-            PrimaryMiddleColor = FromHsl(h, s, l, MIDDLE);
-            PrimaryDarkColor = FromHsl(h, s, l, DARK);
+            PrimaryBackgroundColor = FromHsl(a, h, s, l >= BG_GATE ? 1d : BG_GATE);
+            PrimaryBrightColor = FromHsl(a, h, s, BRIGHT);
+            PrimaryMiddleColor = FromHsl(a, h, s, MIDDLE);
+            PrimaryDarkColor = FromHsl(a, h, s, DARK);
             PrimaryTextColor = g > FG_GRAY ? PrimaryDarkColor : PrimaryBrightColor;
         }
         private void ChangeSecondaryColor()
         {
             byte g = ColorExtension.Grayscale(_secondaryColor, AlphaCalculation.UseSource).R;
-            (double h, double s, double l, double v) = ColorExtension.ToHsl(_secondaryColor);
+            (double a, double h, double s, double l) = ColorExtension.ToHsl(_secondaryColor);
 
             SecondaryGlossyColor = g > BG_GRAY ? DarkGlossyColor : BrightGlossyColor;
-            SecondaryBackgroundColor = FromHsl(h, s, l, v >= BG_GATE ? 1d : BG_GATE);
-            SecondaryBrightColor = FromHsl(h, s, l, BRIGHT);
-            SecondaryMiddleColor = FromHsl(h, s, l, MIDDLE);
-            SecondaryDarkColor = FromHsl(h, s, l, DARK);
+            SecondaryBackgroundColor = FromHsl(a, h, s, l >= BG_GATE ? 1d : BG_GATE);
+            SecondaryBrightColor = FromHsl(a, h, s, BRIGHT);
+            SecondaryMiddleColor = FromHsl(a, h, s, MIDDLE);
+            SecondaryDarkColor = FromHsl(a, h, s, DARK);
             SecondaryTextColor = g > FG_GRAY ? SecondaryDarkColor : SecondaryBrightColor;
         }
 
@@ -237,13 +237,13 @@ namespace JTool.Media
         {
             MixedColor = ColorExtension.Average(_primaryColor, _secondaryColor, AlphaCalculation.Calculated);
             byte g = ColorExtension.Grayscale(MixedColor, AlphaCalculation.UseSource).R;
-            (double h, double s, double l, double v) = ColorExtension.ToHsl(MixedColor);
+            (double a, double h, double s, double l) = ColorExtension.ToHsl(MixedColor);
 
             MixedGlossyColor = g > BG_GRAY ? DarkGlossyColor : BrightGlossyColor;
-            MixedBackgroundColor = FromHsl(h, s, l, v >= BG_GATE ? 1d : BG_GATE);
-            MixedBrightColor = FromHsl(h, s, l, BRIGHT);
-            MixedMiddleColor = FromHsl(h, s, l, MIDDLE);
-            MixedDarkColor = FromHsl(h, s, l, DARK);
+            MixedBackgroundColor = FromHsl(a, h, s, l >= BG_GATE ? 1d : BG_GATE);
+            MixedBrightColor = FromHsl(a, h, s, BRIGHT);
+            MixedMiddleColor = FromHsl(a, h, s, MIDDLE);
+            MixedDarkColor = FromHsl(a, h, s, DARK);
             MixedTextColor = g > FG_GRAY ? MixedDarkColor : MixedBrightColor;
         }
     }
