@@ -165,12 +165,12 @@ namespace JTool.Helpers
 
             var xdpi_dec = 1.0;
             var ydpi_dec = 1.0;
-            var sorc = PresentationSource.FromVisual(dummy);
+            var source = PresentationSource.FromVisual(dummy);
 
-            if (sorc?.CompositionTarget != null)
+            if (source?.CompositionTarget != null)
             {
-                xdpi_dec = sorc.CompositionTarget.TransformToDevice.M11;
-                ydpi_dec = sorc.CompositionTarget.TransformToDevice.M22;
+                xdpi_dec = source.CompositionTarget.TransformToDevice.M11;
+                ydpi_dec = source.CompositionTarget.TransformToDevice.M22;
             }
 
             var loc = dummy.PointToScreen(new Point());

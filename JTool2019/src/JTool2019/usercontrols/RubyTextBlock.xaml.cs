@@ -287,7 +287,7 @@ namespace System.Windows.Controls
 
         private void CheckIsOutlined()
         {
-            bool flag = IsOutlined;
+            bool wasOutlined = IsOutlined;
             IsOutlined = (StrokeThickness > 0 && Stroke != null);
 
             if ((Stroke as SolidColorBrush)?.Color == Colors.Transparent)
@@ -299,7 +299,7 @@ namespace System.Windows.Controls
                 IsOutlined = false;
             }
 
-            if (IsOutlined != flag)
+            if (IsOutlined != wasOutlined)
             {
                 SetText(Text);
             }

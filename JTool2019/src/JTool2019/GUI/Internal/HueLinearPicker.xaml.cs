@@ -46,20 +46,20 @@ namespace JTool.Internal
             InitializeComponent();
         }
 
-        private Boolean _flag = false;
+        private Boolean _dragging = false;
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             base.OnMouseLeftButtonDown(e);
 
             this.Hue = Math.Min(e.GetPosition(this).Y * 360 / this.ActualHeight, 360);
-            _flag = true;
+            _dragging = true;
         }
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
 
-            if (_flag && e.LeftButton == MouseButtonState.Pressed)
+            if (_dragging && e.LeftButton == MouseButtonState.Pressed)
             {
                 this.Hue = Math.Min(e.GetPosition(this).Y * 360 / this.ActualHeight, 360);
             }
@@ -68,7 +68,7 @@ namespace JTool.Internal
         {
             base.OnMouseLeftButtonUp(e);
 
-            _flag = false;
+            _dragging = false;
         }
         protected override void OnRender(DrawingContext drawingContext)
         {

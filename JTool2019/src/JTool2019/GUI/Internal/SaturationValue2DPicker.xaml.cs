@@ -30,7 +30,7 @@ namespace JTool.Internal
         private Point _mark;
         private double _a = 1;
         private double _h = 0, _s = 0, _v = 1;
-        private Boolean _flag = false, _delay;
+        private Boolean _dragging = false, _delay;
         private ColorChangingSource _source = ColorChangingSource.Undefined;
 
         [DefaultValue(0D), Description("Get or set the hue value.")]
@@ -98,7 +98,7 @@ namespace JTool.Internal
 
         private void SetColor()
         {
-            if (_flag)
+            if (_dragging)
             {
                 this.InvalidateVisual();
             }
@@ -129,7 +129,7 @@ namespace JTool.Internal
 
             _source = ColorChangingSource.MouseEvent;
             _mark = e.GetPosition(this);
-            _flag = true;
+            _dragging = true;
             CaptureMouse();
 
             ChangeColorByMark();
@@ -138,7 +138,7 @@ namespace JTool.Internal
         {
             base.OnMouseMove(e);
 
-            if (_flag && e.LeftButton == MouseButtonState.Pressed)
+            if (_dragging && e.LeftButton == MouseButtonState.Pressed)
             {
                 _source = ColorChangingSource.MouseEvent;
                 _mark = e.GetPosition(this);
@@ -150,7 +150,7 @@ namespace JTool.Internal
         {
             base.OnMouseLeftButtonUp(e);
 
-            _flag = false;
+            _dragging = false;
             ReleaseMouseCapture();
 
             if (_source == ColorChangingSource.MouseEvent)

@@ -579,8 +579,8 @@ namespace JTool.Media.Lyrics
             int
                 minute = 0,
                 second = 0,
-                decimalMinute = 0,
-                decimalSecond = 0;
+                centisecond = 0,
+                millisecond = 0;
 
             if (parts.Length < 2 || parts.Length > 3)
                 return -1;
@@ -595,17 +595,17 @@ namespace JTool.Media.Lyrics
             {
                 if (parts[2].Length > 2)
                 {
-                    if (!int.TryParse(parts[2], out decimalSecond))
+                    if (!int.TryParse(parts[2], out millisecond))
                         return -1;
                 }
                 else
                 {
-                    if (!int.TryParse(parts[2], out decimalMinute))
+                    if (!int.TryParse(parts[2], out centisecond))
                         return -1;
                 }
             }
 
-            return minute * 6000 + second * 100 + decimalMinute + decimalSecond / 10;
+            return minute * 6000 + second * 100 + centisecond + millisecond / 10;
         }
 
         private int ParseOffset(string text)
