@@ -770,7 +770,7 @@ namespace System.Windows.Media
             Math.Pow(c.R - target.R, 2) +
             Math.Pow(c.G - target.G, 2) +
             Math.Pow(c.B - target.B, 2)
-            ) / Math.Sqrt(4) / 255;
+            ) / Math.Sqrt(4) / D2B;
 
         /// <summary>
         /// 取得此顏色和目標顏色的差值（計算 RGB）。
@@ -782,7 +782,7 @@ namespace System.Windows.Media
             Math.Pow(c.R - target.R, 2) +
             Math.Pow(c.G - target.G, 2) +
             Math.Pow(c.B - target.B, 2)
-            ) / Math.Sqrt(3) / 255;
+            ) / Math.Sqrt(3) / D2B;
 
         /// <summary>
         /// 取得此顏色和目標顏色的差值（用 HSL 模型轉成 XYZ 坐標系推算顏色的相似度）。

@@ -33,7 +33,7 @@ namespace Microsoft.Win32
 
             if (type.IsValueType)
             {
-                object result = (T)Activator.CreateInstance(type);
+                object result = Activator.CreateInstance(type);
                 foreach (PropertyInfo property in type.GetProperties())
                 {
                     if (property.PropertyType.IsPrimitive || property.PropertyType == typeof(string))

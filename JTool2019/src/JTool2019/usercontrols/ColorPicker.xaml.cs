@@ -63,8 +63,7 @@ namespace System.Windows.Controls
         //初始化绑定
         private void InitializeBinding()
         {
-            DependencyProperty p = TextBox.TextProperty;
-            _hexBinding = BindingOperations.GetBindingExpression(hex, p);
+            _hexBinding = BindingOperations.GetBindingExpression(hex, TextBox.TextProperty);
         }
 
         private void Picker_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -144,22 +143,16 @@ namespace System.Windows.Controls
             switch (_factorType)
             {
                 case FactorType.HSV:
-                    ValueTuple<double, double, double, double> hsvFactors = ColorExtension.ToHsv(this.Color);
-                    double hValue = hsvFactors.Item2;
-                    double sValue = hsvFactors.Item3;
-                    double vValue = hsvFactors.Item4;
-                    factor1.Text = Math.Round(hValue, 2).ToString();
-                    factor2.Text = DoubleToPrecentageString(sValue);
-                    factor3.Text = DoubleToPrecentageString(vValue);
+                    var hsv = ColorExtension.ToHsv(this.Color);
+                    factor1.Text = Math.Round(hsv.h, 2).ToString();
+                    factor2.Text = DoubleToPrecentageString(hsv.s);
+                    factor3.Text = DoubleToPrecentageString(hsv.v);
                     break;
                 case FactorType.HSL:
-                    ValueTuple<double, double, double, double> hslFactors = ColorExtension.ToHsl(this.Color);
-                    double hlValue = hslFactors.Item2;
-                    double sLValue = hslFactors.Item3;
-                    double lValue = hslFactors.Item4;
-                    factor1.Text = Math.Round(hlValue, 2).ToString();
-                    factor2.Text = DoubleToPrecentageString(sLValue);
-                    factor3.Text = DoubleToPrecentageString(lValue);
+                    var hsl = ColorExtension.ToHsl(this.Color);
+                    factor1.Text = Math.Round(hsl.h, 2).ToString();
+                    factor2.Text = DoubleToPrecentageString(hsl.s);
+                    factor3.Text = DoubleToPrecentageString(hsl.l);
                     break;
                 case FactorType.CMYK: break;
                 default:

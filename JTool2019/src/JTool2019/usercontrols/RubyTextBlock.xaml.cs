@@ -159,7 +159,7 @@ namespace System.Windows.Controls
             RubyTextBlock o = sender as RubyTextBlock;
             if (o != null)
             {
-                o.Resources["RubyFontSize"] = (double)e.NewValue;
+                o.Resources["RubyFontSize"] = e.NewValue;
             }
         }
 
@@ -192,7 +192,7 @@ namespace System.Windows.Controls
             RubyTextBlock o = sender as RubyTextBlock;
             if (o != null)
             {
-                o.Resources["RubyForeground"] = (Brush)e.NewValue;
+                o.Resources["RubyForeground"] = e.NewValue;
             }
         }
 
@@ -226,7 +226,7 @@ namespace System.Windows.Controls
             RubyTextBlock o = sender as RubyTextBlock;
             if (o != null)
             {
-                o.Resources["OutlineBrush"] = (Brush)e.NewValue;
+                o.Resources["OutlineBrush"] = e.NewValue;
                 o.CheckIsOutlined();
             }
         }
@@ -261,7 +261,7 @@ namespace System.Windows.Controls
             RubyTextBlock o = sender as RubyTextBlock;
             if (o != null)
             {
-                o.Resources["OutlineThickness"] = (double)e.NewValue;
+                o.Resources["OutlineThickness"] = e.NewValue;
                 o.CheckIsOutlined();
             }
         }
