@@ -48,6 +48,7 @@ namespace JTool2019.Tests
             Assert.Equal("first", lyric[955]);
             Assert.Equal("first", lyric[1500]);
             Assert.Equal("chorus", lyric[TimeSpan.FromSeconds(25)]);
+            Assert.Equal("1050=tenths", Dump(Load("[00:10.5]tenths\n")));
         }
 
         [Fact]

@@ -18,6 +18,9 @@ namespace JTool2019.Tests
             pattern.Text = "a?c";
             Assert.True(pattern.Match("abc"));
             Assert.False(pattern.Match("abbc"));
+
+            Assert.True(pattern.Match("01 abc", 3));
+            Assert.False(pattern.Match("01 abc", 2));
         }
 
         [Fact]
@@ -48,6 +51,8 @@ namespace JTool2019.Tests
 
             Assert.Equal("*", pattern.Text);
             Assert.True(pattern.Match("any name.wav"));
+            Assert.True(new Pattern("").Match("any name.wav"));
+            Assert.Equal("*", new Pattern(null).Text);
         }
     }
 }

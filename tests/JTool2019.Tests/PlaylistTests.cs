@@ -11,7 +11,7 @@ namespace JTool2019.Tests
         private static readonly string[] PATHS =
         {
             @"C:\Music\first song.mp3",
-            @"D:\Rock & Roll\second.wav",
+            @"D:\Rock & Roll\Tom &amp; Jerry.wav",
             "http://localhost/stream/third.mid?id=3"
         };
 

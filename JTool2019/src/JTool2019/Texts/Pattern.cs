@@ -122,7 +122,7 @@ namespace JTool.Texts
 
         public Pattern(string text = DEF_PATTERN, bool caseSensitive = false, bool JIT = true)
         {
-            _text = text;
+            _text = string.IsNullOrEmpty(text) ? DEF_PATTERN : text;
             _caseSensitive = caseSensitive;
             _JIT = JIT;
             _reg = CreateRegex(_text, _caseSensitive, _JIT);
@@ -133,7 +133,7 @@ namespace JTool.Texts
         /// </summary>
         public bool Match(string input, int start = 0)
         {
-            return _reg.IsMatch(input, start);
+            return _reg.IsMatch(input.Substring(start));
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Microsoft.Win32
                     }
                     else if (property.PropertyType.IsValueType)
                     {
-                        RegistryKey subKey = key.OpenSubKey(property.Name);
+                        using RegistryKey subKey = key.OpenSubKey(property.Name);
                         object value = typeof(RegistryExtension).GetMethod("GetObject")
                             .MakeGenericMethod(new Type[] { property.PropertyType })
                             .Invoke(null, new object[] { subKey });
@@ -89,7 +89,7 @@ namespace Microsoft.Win32
                     }
                     else
                     {
-                        RegistryKey subKey = key.CreateSubKey(property.Name);
+                        using RegistryKey subKey = key.CreateSubKey(property.Name);
                         typeof(RegistryExtension).GetMethod("SetObject")
                             .MakeGenericMethod(new Type[] { property.PropertyType })
                             .Invoke(null, new object[] { subKey, value });

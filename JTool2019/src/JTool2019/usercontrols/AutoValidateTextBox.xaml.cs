@@ -65,7 +65,7 @@ namespace System.Windows.Controls
         /// 取得或設定小數點位數，取值範圍 0 到 10，預設值 0。
         /// </summary>
         [Description("Get or set the decimal places, 0 to 10.")]
-        [DefaultValue(false)]
+        [DefaultValue(0)]
         public int DecimalPlaces
         {
             get { return (int)GetValue(DecimalPlacesProperty); }
@@ -219,7 +219,7 @@ namespace System.Windows.Controls
                 }
             }
 
-            _last = Text;
+            _last = text;
             Text = text;
         }
         private string _last = "0";

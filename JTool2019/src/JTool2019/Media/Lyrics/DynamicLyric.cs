@@ -602,6 +602,8 @@ namespace JTool.Media.Lyrics
                 {
                     if (!int.TryParse(parts[2], out centisecond))
                         return -1;
+                    if (parts[2].Length == 1)
+                        centisecond *= 10;
                 }
             }
 

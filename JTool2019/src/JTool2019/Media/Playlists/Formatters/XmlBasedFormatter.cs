@@ -57,14 +57,14 @@ namespace JTool.Media.Playlists.Formatters
                 var nodes = doc.SelectNodes(ImportXPath, ns);
 
                 foreach (XmlNode node in nodes)
-                    results.Add(WebUtility.HtmlDecode(node.InnerText));
+                    results.Add(node.InnerText);
             }
             else
             {
                 var nodes = doc.SelectNodes(ImportXPath);
 
                 foreach (XmlNode node in nodes)
-                    results.Add(WebUtility.HtmlDecode(node.InnerText));
+                    results.Add(node.InnerText);
             }
 
             return results;
