@@ -25,6 +25,7 @@ namespace JToolTest
 
         private void Wmp_Click(object sender, RoutedEventArgs e)
         {
+            _player?.Dispose();
             _player = new WindowsMediaPlayer();
             _player.StateChanged += _player_StateChanged;
             _player.Error += (t, ex) => { state.Content = ex.Message; };

@@ -25,9 +25,10 @@ namespace JToolTest
             var open = new OpenFileDialog { Filter = "Auto|*|" + EXT };
             if (open.ShowDialog(this).Value)
             {
-                _list = Playlist.Load(open.FileName);
-                status.Text = "Load " + (_list is null ? "failed" : "success");
-                list.ItemsSource = _list;
+                Playlist loaded = null;
+                try { loaded = Playlist.Load(open.FileName); } catch { }
+                status.Text = "Load " + (loaded is null ? "failed" : "success");
+                list.ItemsSource = _list = loaded ?? _list;
             }
         }
 
