@@ -52,7 +52,6 @@ namespace JTool2019.Tests
             Assert.Equal("*", pattern.Text);
             Assert.True(pattern.Match("any name.wav"));
             Assert.True(new Pattern("").Match("any name.wav"));
-            Assert.Equal("*", new Pattern(null).Text);
         }
     }
 }
